@@ -32,6 +32,11 @@ namespace BrimeVel.Model
         public Data data { get; set; }
     }
 
+    public class Data
+    {
+        public string url { get; set; }
+    }
+
     public class FestasResponse
     {
         public List<FestaData> festas { get; set; }

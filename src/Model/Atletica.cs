@@ -329,15 +329,13 @@ namespace BrimeVel.Model
                         _id: 41,
                           _percentual: "0") { TorcidaPercentual = _percentual };
                 case "Educação Física Catalão":
-                // The case label here is "44", but the _id passed below is a different number. A
-                // lookup by "44" therefore returns an object whose Id is not 44.
                 case "44":
                     return new Atletica(
                             "Educação Física Catalão",
                             _imageSmall ? "EFC_B.png" : "EFC.png",
                             Color.FromHex("#FFC107"),
                             Color.Black,
-                            _id: 99,
+                            _id: 44,
                           _percentual: "0") { TorcidaPercentual = _percentual };
                 case "Enfermagem":
                 case "18":

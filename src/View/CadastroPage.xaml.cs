@@ -1,6 +1,5 @@
 using BrimeVel.Model;
 using BrimeVel.Services;
-using BrimeVel.View.Eventos;
 using BrimeVel.ViewModel;
 using Plugin.Media;
 using Plugin.Media.Abstractions;

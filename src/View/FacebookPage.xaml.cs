@@ -34,7 +34,7 @@ namespace BrimeVel.View
                 NavigationPage.SetHasNavigationBar(this, false);
                 // Implicit-flow dialog: the token comes back in the URL fragment of the
                 // login_success redirect, not in a response body.
-                string Url = "https://www.facebook.com/dialog/oauth?client_id=" + ClientId + "&display=popup&response_type=token&redirect_uri=https://www.facebook.com/connect/login_success.html&scope=email";
+                string Url = App.Facebook + "dialog/oauth?client_id=" + ClientId + "&display=popup&response_type=token&redirect_uri=" + App.Facebook + "connect/login_success.html&scope=email";
                 webView.Source = Url;
                 webView.HeightRequest = 1;
 
@@ -90,7 +90,7 @@ namespace BrimeVel.View
 
         }
 
-        private string ExtractAcessTokenFromUrl(string url)
+        internal static string ExtractAcessTokenFromUrl(string url)
         {
             // Both markers must be present, otherwise Remove would get -1 from IndexOf and throw.
             if (url.Contains("access_token") && url.Contains("&expires_in="))
@@ -98,7 +98,7 @@ namespace BrimeVel.View
 
                 // With "...#access_token=ABC&expires_in=5183" this keeps "ABC&expires_in=5183",
                 // and the Remove below cuts it to "ABC".
-                string tokenInfo = url.Replace("https://www.facebook.com/connect/login_success.html#access_token=", "");
+                string tokenInfo = url.Replace(App.Facebook + "connect/login_success.html#access_token=", "");
 
                 return tokenInfo.Remove(tokenInfo.IndexOf("&expires_in="));
 
@@ -110,7 +110,7 @@ namespace BrimeVel.View
         {
             try
             {
-                var ObjFB = await HttpsRequests<SimpleRequest, FacebookResponse>.GetAsync(new SimpleRequest("https://graph.facebook.com/v2.7/me/?fields=name,picture,email&access_token=" + acessToken), null, true);
+                var ObjFB = await HttpsRequests<SimpleRequest, FacebookResponse>.GetAsync(new SimpleRequest(App.Graph + "v2.7/me/?fields=name,picture,email&access_token=" + acessToken), null, true);
                 if (ObjFB.id != "" || ObjFB.id != null)
                 {
                     User.Email = ObjFB.email;
@@ -118,7 +118,7 @@ namespace BrimeVel.View
 
                     // redirect=0 makes the endpoint return JSON holding the picture URL instead of
                     // the image itself.
-                    var ObjPicFB = await HttpsRequests<SimpleRequest, PictureResponse>.GetAsync(new SimpleRequest("https://graph.facebook.com/v2.7/me/picture?type=large&redirect=0&access_token=" + acessToken), null, true);
+                    var ObjPicFB = await HttpsRequests<SimpleRequest, PictureResponse>.GetAsync(new SimpleRequest(App.Graph + "v2.7/me/picture?type=large&redirect=0&access_token=" + acessToken), null, true);
                     User.Foto = ObjPicFB.data.url;
 
                     // Without an email the account cannot be logged in, so registration opens

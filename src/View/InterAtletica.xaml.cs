@@ -1,6 +1,4 @@
-using BrimeVel.Connection;
 using BrimeVel.Model;
-using BrimeVel.Util;
 using BrimeVel.ViewModel;
 using Rg.Plugins.Popup.Extensions;
 using System;
@@ -67,7 +65,7 @@ namespace BrimeVel.View
         //Evento de change de posição na carousel
         public void ItemSelected(object sender, EventArgs e)
         {
-            var atletica = (BrimeVel.Model.Atletica)((CarouselView)sender).Item;
+            var atletica = (BrimeVel.Model.Atletica)((CarouselView)sender).CurrentItem;
             this.AtleticaSelecionada = atletica;
             // The bar is optional; without one passed in, only the arrows change.
             if (NavigationBar != null)

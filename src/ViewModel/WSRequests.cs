@@ -166,7 +166,7 @@ namespace BrimeVel.ViewModel
             try
             {
                 ClientWebSocket _connection = new ClientWebSocket();
-                await _connection.ConnectAsync(new Uri("ws://chat.example:5006/"), CancellationToken.None);
+                await _connection.ConnectAsync(new Uri(App.Chat), CancellationToken.None);
                 return _connection;
             }
             catch (Exception)
@@ -252,8 +252,8 @@ namespace BrimeVel.ViewModel
                                 using (var database = new AcessoDados())
                                 {
                                     var msgs = database.GetChat(_data.ChatName);
-                                    var i = msgs[msgs.Count - 1].Id;
-                                    Chat.PedirLikes(_data.ChatName, i);
+                                    if (msgs.Count > 0)
+                                        Chat.PedirLikes(_data.ChatName, msgs[msgs.Count - 1].Id);
                                 }
                                 Chat.CarregarChatDoBanco(_data.ChatName);
                             }

@@ -1,6 +1,5 @@
 using System;
 using BrimeVel.Model;
-using static BrimeVel.Model.Atualizar;
 using Xamarin.Forms;
 using BrimeVel.View.PopUps;
 using BrimeVel.View.Customs;

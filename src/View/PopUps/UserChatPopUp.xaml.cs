@@ -1,5 +1,4 @@
 using BrimeVel.Model;
-using BrimeVel.Model.Banco;
 using BrimeVel.View.Customs;
 using BrimeVel.ViewModel;
 using Plugin.Media;
@@ -108,6 +107,10 @@ namespace BrimeVel.View.PopUps
                 Mensagem.isLiked = true;
                 
                 User.WebSocket.AddRequest(new BrimeVel.Model.ChatProtocol(4, "", Mensagem.Id));
+                using (var database = new AcessoDados())
+                {
+                    database.SetLike(Mensagem.Id);
+                }
                 imageHeart.Source = "heartSelected.png";
 
             }

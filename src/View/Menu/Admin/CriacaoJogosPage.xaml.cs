@@ -21,7 +21,7 @@ namespace BrimeVel.View.Menu.Admin
             // Must follow InitializeComponent, because loading writes to listViewJogos.
             CarregarJogos(_modalidade);
             // The button stays hidden from XAML unless the user is one of these two emails.
-            if(User.Email == "admin.one@mail.example" || User.Email == "admin.two@mail.example")
+            if(User.Email == "admin1@mail.example" || User.Email == "admin2@mail.example")
             {
                 buttonCriarJogo.IsVisible = true;
                 buttonCriarJogo.Clicked += async (s, e) => {
@@ -42,7 +42,7 @@ namespace BrimeVel.View.Menu.Admin
 
         private async void EditarJogo(object sender, ItemTappedEventArgs e)
         {
-            if (User.Email == "admin.one@mail.example" || User.Email == "admin.two@mail.example")
+            if (User.Email == "admin1@mail.example" || User.Email == "admin2@mail.example")
             {
                 Jogo jogo = (Jogo)listViewJogos.SelectedItem;
                 await Navigation.PushPopupAsync(new JogoPopup(jogo, Modalidade, this));

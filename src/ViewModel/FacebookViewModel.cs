@@ -1,0 +1,50 @@
+using BrimeVel.Model;
+using BrimeVel.View;
+using BrimeVel.View.PopUps;
+using Xamarin.Forms;
+
+namespace BrimeVel.ViewModel
+{
+    /// <summary>
+    /// Refreshes the stored photo through Facebook when the old link no longer loads.
+    /// </summary>
+    public class FacebookViewModel
+    {
+        User User;
+        string AccessToken;
+        string ClientId = "YOUR_FACEBOOK_APP_ID";
+
+        public FacebookViewModel(User _user)
+        {
+            User = _user;
+        }
+
+        public void GetAccessToken(WebView _webView, FacebookPopUp _popUp)
+        {
+            _webView.Source = App.Facebook + "dialog/oauth?client_id=" + ClientId + "&display=popup&response_type=token&redirect_uri=" + App.Facebook + "connect/login_success.html&scope=email";
+            _webView.Navigated += async (s, e) =>
+            {
+                if (e.Result != WebNavigationResult.Success)
+                {
+                    _popUp.Close();
+                    return;
+                }
+                var _token = FacebookPage.ExtractAcessTokenFromUrl(e.Url);
+                if (AccessToken != null || _token == string.Empty)
+                    return;
+                AccessToken = _token;
+
+                var _foto = await HttpsRequests<SimpleRequest, PictureResponse>.GetAsync(new SimpleRequest(App.Graph + "v2.7/me/picture?type=large&redirect=0&access_token=" + _token), null, true);
+                if (_foto?.data?.url != null)
+                {
+                    User.Foto = _foto.data.url;
+                    using (var _dados = new AcessoDados())
+                    {
+                        _dados.UpdateFoto(User.Foto);
+                    }
+                }
+                _popUp.Close();
+            };
+        }
+    }
+}
