@@ -34,7 +34,6 @@ namespace Rg.Plugins.Popup.Services
             if (Pilha.Contains(_page))
                 throw new InvalidOperationException("The page has been pushed already.");
             Pilha.Add(_page);
-            _page.Parent = Application.Current;
             _page.SendAppearing();
             return Task.CompletedTask;
         }
@@ -51,7 +50,6 @@ namespace Rg.Plugins.Popup.Services
             if (!Pilha.Remove(_page))
                 throw new InvalidOperationException("The page has not been pushed yet.");
             _page.SendDisappearing();
-            _page.Parent = null;
             return Task.CompletedTask;
         }
     }
