@@ -119,6 +119,7 @@ namespace BrimeVel.Host
                 App.SendStart();
                 return true;
             });
+            AguardarOcioso();
         }
 
         /// <summary>

@@ -24,6 +24,7 @@ namespace BrimeVel.Tests
             .Select(n => Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, string.Concat(Enumerable.Repeat("../", n)))))
             .First(d => File.Exists(Path.Combine(d, "BrimeVel.sln")));
         static readonly HttpClient Cliente = new HttpClient();
+        public static readonly System.Collections.Concurrent.ConcurrentQueue<string> SaidaDoServidor = new();
 
         static Ambiente()
         {
@@ -51,6 +52,7 @@ namespace BrimeVel.Tests
                 inicio.ArgumentList.Add(semente);
             }
             var processo = Process.Start(inicio);
+            processo.OutputDataReceived += (s, e) => { if (e.Data != null) SaidaDoServidor.Enqueue(e.Data); };
             processo.BeginOutputReadLine();
             for (int i = 0; i < 100; i++)
             {
