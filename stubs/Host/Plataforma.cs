@@ -191,6 +191,23 @@ namespace BrimeVel.Host
         public void ShortAlert(string message) => Tela.Registrar("TOAST: " + message);
     }
 
+    /// <summary>
+    /// The app's private storage (Xamarin.Forms caches downloaded images there).
+    /// </summary>
+    class Armazenamento : IIsolatedStorageFile
+    {
+        static readonly string Raiz = Path.Combine(Path.GetTempPath(), "brimevel-armazenamento");
+
+        static string Caminho(string _caminho) => Path.Combine(Raiz, _caminho);
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Caminho(path)));
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Caminho(path)));
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Caminho(path)));
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Caminho(path))));
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => Task.FromResult<Stream>(File.Open(Caminho(path), mode, access));
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(File.Open(Caminho(path), mode, access, share));
+    }
+
     public class Plataforma : IPlatformServices
     {
         public static Despachante Principal { get; private set; }
@@ -256,7 +273,7 @@ namespace BrimeVel.Host
             return await _cliente.GetStreamAsync(uri, cancellationToken);
         }
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => null;
+        public IIsolatedStorageFile GetUserStoreForApplication() => new Armazenamento();
 
         public void OpenUriAction(Uri uri) => Tela.Registrar("ABRIR: " + uri);
 

@@ -72,6 +72,8 @@ namespace BrimeVel.Host
         static StringBuilder Log = new StringBuilder();
         static readonly HttpClient ClienteWeb = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
         static bool Inscrito;
+        // MessagingCenter keeps its subscribers weakly: this one lives as long as the process.
+        static readonly object Assinante = new object();
 
         readonly Despachante Principal;
         readonly PilhaModal Modal = new PilhaModal();
@@ -102,12 +104,12 @@ namespace BrimeVel.Host
                 if (!Inscrito)
                 {
                     Inscrito = true;
-                    MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (_pagina, _alerta) =>
+                    MessagingCenter.Subscribe<Page, AlertArguments>(Assinante, Page.AlertSignalName, (_pagina, _alerta) =>
                     {
                         Registrar("ALERTA: " + _alerta.Title + ": " + _alerta.Message + " [" + (_alerta.Accept ?? _alerta.Cancel) + "]");
                         _alerta.SetResult(_alerta.Accept != null);
                     });
-                    MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (_pagina, _folha) =>
+                    MessagingCenter.Subscribe<Page, ActionSheetArguments>(Assinante, Page.ActionSheetSignalName, (_pagina, _folha) =>
                     {
                         var _escolha = _folha.Buttons?.FirstOrDefault() ?? _folha.Cancel;
                         Registrar("OPCOES: " + _folha.Title + " [" + _escolha + "]");
