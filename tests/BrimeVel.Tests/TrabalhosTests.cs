@@ -176,7 +176,7 @@ namespace BrimeVel.Tests
             foreach (var (item, titulo) in new[] { ("Torcidômetro", "Torcidômetro"), ("Festas", "Festas"), ("Chat", "usuários online"), ("Notícias", "Notícias"), ("Jogos", "Jogos"), ("Classificação", "Classificação"), ("Fale conosco", "Fale conosco"), ("Sobre", "Sobre"), ("Início", "Início") })
             {
                 tela.Executar("menu");
-                Assert.Contains("== " + titulo, tela.Executar("tap " + item));
+                Assert.Contains(titulo + " ==", tela.Executar("tap " + item));
             }
             tela.Executar("menu");
             Assert.Contains("== Inter ==", tela.Executar("tap Mudar Atlética"));
@@ -276,7 +276,7 @@ namespace BrimeVel.Tests
             Assert.True(Ambiente.NoBanco(d => d.GetChat("Geral")).Single(m => m.Id == doOutro.Id).IsLiked);
             tela.Executar("tap Responder");
             tela.Executar("type entryMensagem valeu");
-            tela.Executar("enter entryMensagem");
+            tela.Executar("tap Responder");
             Assert.Equal(email, Receber(outro, f => f.Type == 0 && f.Message == "valeu").OwnerEmail);
 
             var recarregado = Ambiente.NovaTela();
