@@ -87,7 +87,7 @@ namespace BrimeVel.Tests
         /// <summary>
         /// A registered user with an association and a stored session, as after a first login.
         /// </summary>
-        public static Tela Logado(string email, int idAtletica = 16)
+        public static void Sessao(string email, int idAtletica = 16)
         {
             Post("consulta.php", new { email, nome = "Teste " + email.Split('@')[0], senha = "segredo", tipo = "2", datanascimento = "07/03/1990" });
             Post("torcidometro.php", new { email, id_atletica = idAtletica });
@@ -97,6 +97,11 @@ namespace BrimeVel.Tests
                 d.InsertConfig(new ConfigDatabase { Email = email, Nome = "Teste " + email.Split('@')[0], IdAtletica = idAtletica, fotoUrl = "defaultuser.png", TermoAceito = true, VersaoTermoDeUso = 3, VersaoChat = 4 });
                 return true;
             });
+        }
+
+        public static Tela Logado(string email, int idAtletica = 16)
+        {
+            Sessao(email, idAtletica);
             return NovaTela();
         }
     }

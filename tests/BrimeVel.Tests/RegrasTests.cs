@@ -91,8 +91,8 @@ namespace BrimeVel.Tests
         [Fact]
         public void HttpsRequests_posta_json_e_da_null_na_falha()
         {
-            var versao = HttpsRequests<SimpleRequest, VersaoResponse>.GetAsync(new SimpleRequest("versao.php"), null, false).Result;
-            Assert.Equal(4, versao.versao);
+            var noticias = HttpsRequests<NoticiaRequest, NoticiaResponse>.GetAsync(new NoticiaRequest("1"), null, false).Result;
+            Assert.Equal("Inscrições abertas", noticias.noticia.Single().titulo);
             Assert.Null(HttpsRequests<SimpleRequest, VersaoResponse>.GetAsync(new SimpleRequest("inexistente.php"), null, false).Result);
             Assert.Null(HttpsRequests<SimpleRequest, VersaoResponse>.GetAsync(new SimpleRequest("http://127.0.0.1:1/"), null, true).Result);
             Assert.Null(HttpsRequests<SimpleRequest, VersaoResponse>.GetAsync(new SimpleRequest(Ambiente.Servidor + "fotos/nada.png"), null, true).Result);

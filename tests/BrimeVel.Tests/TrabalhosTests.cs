@@ -129,7 +129,7 @@ namespace BrimeVel.Tests
         [Fact]
         public void Foto_que_nao_carrega_e_trocada_pela_do_facebook()
         {
-            var tela = Ambiente.Logado(Email("foto"));
+            Ambiente.Sessao(Email("foto"));
             Ambiente.NoBanco(d => { d.UpdateFoto(Ambiente.Servidor + "fotos/sumiu.png"); return 0; });
             var saida = Ambiente.NovaTela().Executar("show");
             Assert.DoesNotContain("popup", saida);
@@ -152,9 +152,9 @@ namespace BrimeVel.Tests
         public void Escolher_atletica_registra_no_ranking()
         {
             var email = Email("escolha");
-            var tela = Ambiente.Logado(email);
+            Ambiente.Sessao(email);
             Ambiente.NoBanco(d => { var c = d.GetConfig(); c.IdAtletica = -1; d.Logout(); d.InsertConfig(c); return 0; });
-            tela = Ambiente.NovaTela();
+            var tela = Ambiente.NovaTela();
             Assert.Contains("Label: Administração", tela.Executar("tap imageInter"));
             tela.Executar("tap imageSetaFront");
             Assert.Contains("Label: Biomedicina", tela.Executar("tap imageSetaFront"));
