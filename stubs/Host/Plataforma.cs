@@ -54,8 +54,10 @@ namespace BrimeVel.Host
                 finally
                 {
                     if (!_silencioso)
+                    {
                         UltimaAtividade = DateTime.UtcNow;
-                    Interlocked.Decrement(ref Pendentes);
+                        Interlocked.Decrement(ref Pendentes);
+                    }
                 }
             }
         }
@@ -67,7 +69,8 @@ namespace BrimeVel.Host
 
         void Postar(SendOrPostCallback _acao, object _estado, bool _silencioso)
         {
-            Interlocked.Increment(ref Pendentes);
+            if (!_silencioso)
+                Interlocked.Increment(ref Pendentes);
             Fila.Add((_acao, _estado, _silencioso));
         }
 
@@ -267,11 +270,9 @@ namespace BrimeVel.Host
 
         public Color GetNamedColor(string name) => Color.Default;
 
-        public async Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken)
-        {
-            using var _cliente = new System.Net.Http.HttpClient();
-            return await _cliente.GetStreamAsync(uri, cancellationToken);
-        }
+        static readonly System.Net.Http.HttpClient Cliente = new System.Net.Http.HttpClient();
+
+        public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => Cliente.GetStreamAsync(uri, cancellationToken);
 
         public IIsolatedStorageFile GetUserStoreForApplication() => new Armazenamento();
 

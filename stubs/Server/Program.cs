@@ -89,7 +89,7 @@ class Pedido(JsonObject corpo)
 
     public string Texto(string nome) => No(nome) is JsonValue valor ? valor.ToString() : null;
 
-    public int Inteiro(string nome) => int.TryParse(Texto(nome), NumberStyles.Any, CultureInfo.InvariantCulture, out var n) ? n : (int)(double.TryParse(Texto(nome), NumberStyles.Any, CultureInfo.InvariantCulture, out var d) ? d : 0);
+    public int Inteiro(string nome) => double.TryParse(Texto(nome), NumberStyles.Any, CultureInfo.InvariantCulture, out var n) ? (int)n : 0;
 
     public int? InteiroOuNulo(string nome) => Texto(nome) == null ? null : Inteiro(nome);
 

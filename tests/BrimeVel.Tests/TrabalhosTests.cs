@@ -173,10 +173,10 @@ namespace BrimeVel.Tests
             Assert.Contains("Label: Teste [labelNome]", menu);
             Assert.Contains("Image: DIR.png [imageAtletica]", menu);
             Assert.DoesNotContain("(ADM)", menu);
-            foreach (var (item, titulo) in new[] { ("Torcidômetro", "Torcidômetro"), ("Festas", "Festas"), ("Chat", "usuários online"), ("Notícias", "Notícias"), ("Jogos", "Jogos"), ("Classificação", "Classificação"), ("Fale conosco", "Fale conosco"), ("Sobre", "Sobre"), ("Início", "Início") })
+            foreach (var (item, secao) in new[] { ("Torcidômetro", "== Torcidômetro =="), ("Festas", "== Festas =="), ("Chat", "Entry  (Mensagem...)"), ("Notícias", "== Notícias =="), ("Jogos", "== Jogos =="), ("Classificação", "== Classificação =="), ("Fale conosco", "== Fale conosco =="), ("Sobre", "== Sobre =="), ("Início", "== Início ==") })
             {
                 tela.Executar("menu");
-                Assert.Contains(titulo + " ==", tela.Executar("tap " + item));
+                Assert.Contains(secao, tela.Executar("tap " + item));
             }
             tela.Executar("menu");
             Assert.Contains("== Inter ==", tela.Executar("tap Mudar Atlética"));
@@ -282,7 +282,8 @@ namespace BrimeVel.Tests
             var recarregado = Ambiente.NovaTela();
             recarregado.Executar("tap imageInter");
             recarregado.Executar("menu");
-            var historico = recarregado.Executar("tap Chat");
+            recarregado.Executar("tap Chat");
+            var historico = recarregado.Executar("wait 1");
             Assert.Contains("Label: Olá do Eduardo", historico);
             Assert.Contains("Label: valeu", historico);
 
