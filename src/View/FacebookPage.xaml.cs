@@ -22,7 +22,13 @@ namespace BrimeVel.View
         /// it.
         /// </summary>
         string AccessToken;
-        string ClientId = "YOUR_FACEBOOK_APP_ID";
+        const string ClientId = "YOUR_FACEBOOK_APP_ID";
+
+        /// <summary>
+        /// Implicit-flow dialog: the token comes back in the URL fragment of the login_success
+        /// redirect, not in a response body. The photo refresh opens the same dialog.
+        /// </summary>
+        internal static string UrlDialogo => App.Facebook + "dialog/oauth?client_id=" + ClientId + "&display=popup&response_type=token&redirect_uri=" + App.Facebook + "connect/login_success.html&scope=email";
 
         public FacebookPage(User _user)
         {
@@ -32,10 +38,7 @@ namespace BrimeVel.View
             {
                 User = _user;
                 NavigationPage.SetHasNavigationBar(this, false);
-                // Implicit-flow dialog: the token comes back in the URL fragment of the
-                // login_success redirect, not in a response body.
-                string Url = App.Facebook + "dialog/oauth?client_id=" + ClientId + "&display=popup&response_type=token&redirect_uri=" + App.Facebook + "connect/login_success.html&scope=email";
-                webView.Source = Url;
+                webView.Source = UrlDialogo;
                 webView.HeightRequest = 1;
 
                 webView.Navigated += WebViewOnNavigated;

@@ -12,7 +12,6 @@ namespace BrimeVel.ViewModel
     {
         User User;
         string AccessToken;
-        string ClientId = "YOUR_FACEBOOK_APP_ID";
 
         public FacebookViewModel(User _user)
         {
@@ -21,7 +20,7 @@ namespace BrimeVel.ViewModel
 
         public void GetAccessToken(WebView _webView, FacebookPopUp _popUp)
         {
-            _webView.Source = App.Facebook + "dialog/oauth?client_id=" + ClientId + "&display=popup&response_type=token&redirect_uri=" + App.Facebook + "connect/login_success.html&scope=email";
+            _webView.Source = FacebookPage.UrlDialogo;
             _webView.Navigated += async (s, e) =>
             {
                 if (e.Result != WebNavigationResult.Success)
