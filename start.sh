@@ -7,7 +7,7 @@ dotnet build BrimeVel.sln -v q -nologo
 dotnet stubs/Server/bin/Debug/net10.0/Server.dll --urls http://127.0.0.1:5005 &
 servidor=$!
 trap 'kill $servidor 2>/dev/null' EXIT
-until curl -s -o /dev/null -X POST http://127.0.0.1:5005/versao.php -d '{}'; do sleep 0.3; done
+until curl -s -o /dev/null -X POST -H 'Content-Type: application/json' http://127.0.0.1:5005/versao.php -d '{}'; do sleep 0.3; done
 export BRIMEVEL_SERVIDOR=http://127.0.0.1:5005/
 export BRIMEVEL_CHAT=ws://127.0.0.1:5005/
 export BRIMEVEL_FACEBOOK=http://127.0.0.1:5005/facebook/

@@ -51,9 +51,9 @@ namespace BrimeVel.View
 
                 };
 
-                // Exact, case-sensitive match against two fixed accounts; the admin entry is
+                // Exact, case-sensitive match against three fixed accounts; the admin entry is
                 // always appended last.
-                if (_user.Email == "admin1@mail.example" || _user.Email == "admin2@mail.example")
+                if (_user.Email == "admin1@mail.example" || _user.Email == "admin2@mail.example" || _user.Email == "admin3@mail.example")
                 {
                     MenuItems.Add(new MenuItem { Id = 10, Title = "(ADM) modalidades", Image = "inicio_icon.png" });
                 }
