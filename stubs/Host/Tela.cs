@@ -204,7 +204,7 @@ namespace BrimeVel.Host
                     }
                 case "type":
                     {
-                        var _entrada = Encontrar(_nome).Select(_a => _a.Elemento).OfType<InputView>().FirstOrDefault();
+                        var _entrada = Primeiro<InputView>(_nome);
                         if (_entrada == null)
                             return "no entry: " + _nome;
                         _entrada.Text = _valor;
@@ -212,7 +212,7 @@ namespace BrimeVel.Host
                     }
                 case "enter":
                     {
-                        var _entrada = Encontrar(_nome).Select(_a => _a.Elemento).OfType<InputView>().FirstOrDefault();
+                        var _entrada = Primeiro<InputView>(_nome);
                         if (_entrada is Entry _entry)
                             _entry.SendCompleted();
                         else if (_entrada is Editor _editor)
@@ -223,7 +223,7 @@ namespace BrimeVel.Host
                     }
                 case "pick":
                     {
-                        var _picker = Encontrar(_nome).Select(_a => _a.Elemento).OfType<Picker>().FirstOrDefault();
+                        var _picker = Primeiro<Picker>(_nome);
                         if (_picker == null)
                             return "no picker: " + _nome;
                         var _itens = _picker.Items.ToList();
@@ -232,7 +232,7 @@ namespace BrimeVel.Host
                     }
                 case "date":
                     {
-                        var _data = Encontrar(_nome).Select(_a => _a.Elemento).OfType<DatePicker>().FirstOrDefault();
+                        var _data = Primeiro<DatePicker>(_nome);
                         if (_data == null)
                             return "no date picker: " + _nome;
                         _data.Date = DateTime.ParseExact(_valor, "yyyy-MM-dd", CultureInfo.InvariantCulture);
@@ -279,6 +279,8 @@ namespace BrimeVel.Host
             var _exatos = Alvos.Where(_a => _a.Chaves.Contains(_chave)).ToList();
             return _exatos.Count > 0 ? _exatos : Alvos.Where(_a => _a.Chaves.Any(_c => _c.Contains(_chave)));
         }
+
+        T Primeiro<T>(string _nome) where T : Element => Encontrar(_nome).Select(_a => _a.Elemento).OfType<T>().FirstOrDefault();
 
         Page Raiz() => Modal.Modais.Count > 0 ? Modal.Modais[Modal.Modais.Count - 1] : App.MainPage;
 
