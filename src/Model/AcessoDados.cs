@@ -98,16 +98,16 @@ namespace BrimeVel.Model
         public void DeleteMessage(int _id_message)
         {
             // Indexing [0] throws ArgumentOutOfRangeException if no message has this id;
-            // InsertLike and SetLike share this behaviour.
+            // SetLike shares this behaviour, while InsertLike skips a message no longer stored.
             var mensageD = Conexao.Table<MessageChatDatabase>().Where(chat => chat.Id == _id_message).ToList()[0];
             Conexao.Delete(mensageD);
         }
 
         public void InsertIdMsg(int _id_message, string _msg)
         {
-            // Matches by message text, so with duplicate texts only the first found row gets the
-            // server id.
-            var _message = Conexao.Table<MessageChatDatabase>().Where(chat => chat.Message == _msg);
+            // Matches by message text, so with duplicate texts only the newest row (the echo just
+            // stored) gets the server id.
+            var _message = Conexao.Table<MessageChatDatabase>().Where(chat => chat.Message == _msg).OrderByDescending(chat => chat.Id);
             if (_message != null && _message.ToList().Count > 0)
             {
                 var _messageFound = _message.ToList()[0];
@@ -118,7 +118,9 @@ namespace BrimeVel.Model
 
         public void InsertLike(int _id_message, int _likes, bool _aumentarLike)
         {
-            var _message = Conexao.Table<MessageChatDatabase>().Where(chat => chat.Id == _id_message).ToList()[0];
+            var _message = Conexao.Table<MessageChatDatabase>().Where(chat => chat.Id == _id_message).ToList().FirstOrDefault();
+            if (_message == null)
+                return;
             if (_aumentarLike)
             {
                 // With _aumentarLike the count is added to the stored likes, e.g. 3 stored plus 2

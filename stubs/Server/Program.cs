@@ -299,7 +299,7 @@ class Chat
     class Conexao
     {
         public WebSocket Socket;
-        public readonly HashSet<string> Salas = new();
+        public string SalaAtual;
         public readonly SemaphoreSlim Envio = new(1, 1);
     }
 
@@ -360,7 +360,7 @@ class Chat
         lock (this)
         {
             var respostas = new List<(Conexao, Mensagem)>();
-            IEnumerable<Conexao> Sala(string nome) => Conexoes.Where(c => c.Salas.Contains(nome)).Append(conexao).Distinct();
+            IEnumerable<Conexao> Sala(string nome) => Conexoes.Where(c => c.SalaAtual == nome).Append(conexao).Distinct();
             switch (pedido.Type)
             {
                 case 0:
@@ -371,7 +371,7 @@ class Chat
                     respostas.AddRange(Sala(pedido.ChatName).Select(c => (c, pedido)));
                     break;
                 case 2:
-                    conexao.Salas.Add(pedido.ChatName);
+                    conexao.SalaAtual = pedido.ChatName;
                     respostas.Add((conexao, new Mensagem
                     {
                         Type = 2, ChatName = pedido.ChatName,

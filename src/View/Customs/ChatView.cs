@@ -79,9 +79,12 @@ namespace BrimeVel.View.Customs
 
         public void CarregarChatDoBanco(string _chat)
         {
-            // The screen is rebuilt from scratch, yet the parallel message lists are not cleared
-            // here, so they keep entries from chats shown earlier.
+            // The screen is rebuilt from scratch, and the parallel message lists with it.
             Chat.Children.Clear();
+            ListFrameMensagem.Clear();
+            ListLikeMensagens.Clear();
+            ListStackLike.Clear();
+            ListMensagens.Clear();
             using (AcessoDados BaseDados = new AcessoDados())
             {
                 var result = BaseDados.GetChat(_chat);
@@ -315,11 +318,6 @@ namespace BrimeVel.View.Customs
                         HorizontalOptions = _minhaMensagem ? LayoutOptions.End : LayoutOptions.Start,
                         BackgroundColor = Color.White,
                     };
-                    // ListFrameMensagem, ListLikeMensagens, ListStackLike and ListMensagens are
-                    // appended together only for message-type entries, so one index addresses the
-                    // same message in all four; ReceberLike and RetirarMsgDenunciada rely on this
-                    // alignment.
-                    ListFrameMensagem.Add(Frame);
                     var FrameGesture = new TapGestureRecognizer();
                     FrameGesture.Tapped += async (object s, EventArgs e) =>
                     {
@@ -363,13 +361,17 @@ namespace BrimeVel.View.Customs
                     {
                         Frame.BackgroundColor = Color.FromHex("#E57373");
                         // Matching is by exact text and IndexOf returns the first entry, so two
-                        // pending messages with the same text are confirmed in send order, and an
-                        // earlier confirmed entry stays in the list and is found again for later
-                        // messages with that text.
+                        // pending messages with the same text are confirmed in send order; a
+                        // confirmed entry leaves the lists and its drawn message takes the server id.
                         int Index = MensagensNaoEnviadas.IndexOf(_mensagem.Texto);
                         if (Index != -1)
                         {
                             FramesMensagensNaoEnviadas[Index].BackgroundColor = Color.White;
+                            int _posicao = ListFrameMensagem.IndexOf(FramesMensagensNaoEnviadas[Index]);
+                            if (_posicao != -1)
+                                ListMensagens[_posicao].Id = _mensagem.Id;
+                            FramesMensagensNaoEnviadas.RemoveAt(Index);
+                            MensagensNaoEnviadas.RemoveAt(Index);
                             using (AcessoDados BaseDados = new AcessoDados())
                             {
                                 BaseDados.InsertIdMsg(_mensagem.Id, _mensagem.Texto);
@@ -406,6 +408,11 @@ namespace BrimeVel.View.Customs
                     };
                     stack.Children.Add(heart);
                     stack.Children.Add(countheart);
+                    // ListFrameMensagem, ListLikeMensagens, ListStackLike and ListMensagens are
+                    // appended together only for message-type entries, so one index addresses the
+                    // same message in all four; ReceberLike and RetirarMsgDenunciada rely on this
+                    // alignment.
+                    ListFrameMensagem.Add(Frame);
                     ListLikeMensagens.Add(countheart);
                     ListStackLike.Add(stack);
 
@@ -570,9 +577,7 @@ namespace BrimeVel.View.Customs
             Mensagem Pesquisa = ListMensagens.Find(x => x.Id == _id_mensagem);
             if (Pesquisa != null)
             {
-                // The count from the server replaces the stored value instead of being added to
-                // it.
-                Pesquisa.Likes = _likes;
+                Pesquisa.Likes = _aumentarLike ? Pesquisa.Likes + _likes : _likes;
                 int index = ListMensagens.IndexOf(Pesquisa);
                 ListLikeMensagens[index].Text = Pesquisa.Likes.ToString();
                 // A count dropping to zero leaves the counter visible with 0 shown.
