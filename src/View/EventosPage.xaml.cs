@@ -63,7 +63,7 @@ namespace BrimeVel.View
                             return;
                         }
                         // Disabled before navigating so a second tap cannot push the same modal
-                        // twice; nothing shown here re-enables it.
+                        // twice; the next appearance of this page enables it again.
                         imageInter.IsEnabled = false;
                         NavigationPage NP = new NavigationPage();
                         // A user with no Inter goes to InterAtletica inside its own NavigationPage
@@ -78,9 +78,11 @@ namespace BrimeVel.View
                             Navigation.PushModalAsync(new MasterDetailPage1(User));
                         }
                     };
-                    // OnAppearing runs on every return to this page, so each visit adds another
-                    // recognizer; one tap then fires every added handler.
+                    // OnAppearing runs on every return to this page, so the old recognizer is
+                    // cleared first and the image enabled again.
+                    imageInter.GestureRecognizers.Clear();
                     imageInter.GestureRecognizers.Add(TGR);
+                    imageInter.IsEnabled = true;
                 }
                 return false;
             });

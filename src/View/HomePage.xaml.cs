@@ -29,7 +29,9 @@ namespace BrimeVel.View
 
         private async void CarregarNoticias()
         {
-            // The list is built and added only after the ViewModel call completes.
+            // The list is built and added only after the ViewModel call completes, in place of the
+            // one an earlier appearance added.
+            stackNoticias.Children.Clear();
             stackNoticias.Children.Add(NoticiasListView.GetList(await NoticiasViewModel.GetNoticias(this, 2)));
         }
     }

@@ -114,6 +114,9 @@ namespace BrimeVel.View
                 // included.
                 Navigation.PushModalAsync(new NavigationPage(new EventosPage(User)) { BarBackgroundColor = Color.FromHex("#4CAF50"), BarTextColor = Color.White });
             };
+            // OnAppearing runs on every return to the menu, so the old recognizers are cleared
+            // first, as LoginPage does; otherwise one tap would fire each one added.
+            frameVoltar.GestureRecognizers.Clear();
             frameVoltar.GestureRecognizers.Add(HomeIrApp);
 
             //Eventos de opções de menu: Mudar Perfil:
@@ -150,6 +153,7 @@ namespace BrimeVel.View
                 };
                 Root.IsPresented = false;
             };
+            _obj.GestureRecognizers.Clear();
             _obj.GestureRecognizers.Add(PerfilPageMudar);
         }
 
@@ -167,6 +171,7 @@ namespace BrimeVel.View
                 };
                 Root.IsPresented = false;
             };
+            _obj.GestureRecognizers.Clear();
             _obj.GestureRecognizers.Add(PerfilPageMudar);
         }
 

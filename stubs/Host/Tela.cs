@@ -498,11 +498,13 @@ namespace BrimeVel.Host
         {
             if (!Visivel(_elemento))
                 return;
-            var _gesto = (_elemento as Xamarin.Forms.View)?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
-            if (_gesto != null)
+            // As on a phone, a disabled view takes no tap, and a tap fires every tap recognizer.
+            var _gestos = (_elemento as Xamarin.Forms.View)?.GestureRecognizers.OfType<TapGestureRecognizer>().ToList();
+            bool _gesto = _gestos?.Count > 0;
+            if (_gesto)
             {
                 var _view = (Xamarin.Forms.View)_elemento;
-                _tocar = () => _gesto.SendTapped(_view);
+                _tocar = _view.IsEnabled ? () => _gestos.ForEach(_g => _g.SendTapped(_view)) : (Action)null;
             }
             switch (_elemento)
             {
@@ -567,12 +569,12 @@ namespace BrimeVel.Host
                     Registrar(_nivel, "List " + _sfLista.StyleId + ":", _sfLista, new string[0], null);
                     break;
                 default:
-                    if (_gesto != null)
+                    if (_gesto)
                         Registrar(_nivel, "Tap", _elemento, new string[0], _tocar);
                     break;
             }
             foreach (var _filho in Filhos(_elemento))
-                Escrever(_filho, _nivel + (_gesto != null || _elemento is SfListView ? 1 : 0), _tocar);
+                Escrever(_filho, _nivel + (_gesto || _elemento is SfListView ? 1 : 0), _tocar);
         }
     }
 }

@@ -28,6 +28,7 @@ namespace BrimeVel.View.Menu
         /// </summary>
         private async void CarregarClassificacao()
         {
+             stackClassificacao.Children.Clear();
              stackClassificacao.Children.Add(RankingAtleticasView.GetListView(await ClassificacaoViewModel.GetClassificacao(this)));
         }
     }

@@ -56,6 +56,7 @@ namespace BrimeVel.View.Menu
                     return stackLayout;
                 })
             };
+            stackListAtleticas.Children.Clear();
             stackListAtleticas.Children.Add(SfListView);
 
             // Every tap on a logo reloads the games using the current ongoing or finished filter.

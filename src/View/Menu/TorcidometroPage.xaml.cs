@@ -19,12 +19,13 @@ namespace BrimeVel.View.Menu
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            // OnAppearing runs on every return to this page, so each visit loads again and appends
-            // another list or error label below the earlier ones.
+            // OnAppearing runs on every return to this page, so each visit loads again and replaces
+            // the earlier list or error label.
             CarregarRankingAsync();
         }
         private async void CarregarRankingAsync()
         {
+            stackTorcidometro.Children.Clear();
             var result = await RankingTorcidometroViewModel.GetRankingList(this);
             // A null result means the request failed; an empty list still adds an empty view.
             if (result != null)
