@@ -19,7 +19,7 @@ namespace BrimeVel.Tests
     /// </summary>
     public static class Ambiente
     {
-        public const string Servidor = "http://127.0.0.1:5017/";
+        public static readonly string Servidor = "http://127.0.0.1:5017/";
         public static readonly string Raiz = Enumerable.Range(0, 10)
             .Select(n => Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, string.Concat(Enumerable.Repeat("../", n)))))
             .First(d => File.Exists(Path.Combine(d, "BrimeVel.sln")));

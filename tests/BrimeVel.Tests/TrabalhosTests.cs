@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net.WebSockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using BrimeVel.Model;
 using Newtonsoft.Json;
@@ -184,6 +185,20 @@ namespace BrimeVel.Tests
             Assert.Contains("== Eventos ==", tela.Executar("tap VOLTAR AOS EVENTOS"));
         }
 
+        [Fact]
+        public void Voltar_aos_eventos_e_de_volta()
+        {
+            var tela = NaSecao("Jogos");
+            tela.Executar("menu");
+            tela.Executar("tap VOLTAR AOS EVENTOS");
+            tela.Executar("back");
+            tela.Executar("tap VOLTAR AOS EVENTOS");
+            Assert.Contains("== Menu ==", tela.Executar("back"));
+            Assert.Single(Regex.Matches(tela.Executar("back"), "Image: ADM.png "));
+            Assert.Contains("== Eventos ==", tela.Executar("back"));
+            Assert.Contains("== Início ==", tela.Executar("tap imageInter"));
+        }
+
         static Host.Tela NaSecao(string secao, string email = null, int idAtletica = 16)
         {
             var tela = Ambiente.Logado(email ?? Email("secao"), idAtletica);
@@ -230,7 +245,7 @@ namespace BrimeVel.Tests
             Assert.Contains("ALERTA: Erro: Escreva sua mensagem.", tela.Executar("tap ENVIAR"));
             tela.Executar("type editorMensagem Quando sai a tabela?");
             Assert.Contains("ALERTA: Sucesso: Mensagem enviada com sucesso.", tela.Executar("tap ENVIAR"));
-            Assert.Contains("Fale conosco de " + email + ": Quando sai a tabela?", Ambiente.SaidaDoServidor);
+            Assert.True(SpinWait.SpinUntil(() => Ambiente.SaidaDoServidor.Contains("Fale conosco de " + email + ": Quando sai a tabela?"), 5000));
         }
 
         static ChatProtocol Receber(ClientWebSocket ws, Func<ChatProtocol, bool> condicao)
@@ -291,6 +306,64 @@ namespace BrimeVel.Tests
             var denuncia = recarregado.Executar("tap Denunciar");
             Assert.Contains("== Fale conosco ==", denuncia);
             Assert.Contains("O usuário 'Eduardo' Falou 'Olá do Eduardo'", denuncia);
+        }
+
+        [Fact]
+        public void Chat_curtidas_mensagens_proprias_e_troca_de_sala()
+        {
+            var outro = new ClientWebSocket();
+            outro.ConnectAsync(new Uri(Ambiente.Servidor.Replace("http", "ws")), CancellationToken.None).Wait();
+            Enviar(outro, new ChatProtocol(2, "Geral", 0));
+            Receber(outro, f => f.Type == 2);
+            ChatProtocol DoOutro(string texto)
+            {
+                Enviar(outro, new ChatProtocol(new Mensagem(texto, MensagemTipo.message, "Gil", false, "gil@mail.example", -1, 10, "", "", 0, ""), "Geral", 0));
+                return Receber(outro, f => f.Type == 0 && f.OwnerEmail == "gil@mail.example");
+            }
+            void Curtir(int id)
+            {
+                Enviar(outro, new ChatProtocol(4, "", id));
+                Receber(outro, f => f.Type == 4);
+            }
+
+            var email = Email("sala");
+            var tela = NaSecao("Chat", email);
+            tela.Executar("wait 1");
+            var curtida = DoOutro("Curta esta");
+            tela.Executar("wait 1");
+            tela.Executar("tap Curta esta");
+            tela.Executar("tap imageHeart");
+            Receber(outro, f => f.Type == 4);
+            tela.Executar("back");
+            Curtir(curtida.Id);
+            Assert.Matches(@"Label: Curta esta \[tap\]\s+Image: heartUnselected.png \[tap\]\s+Label: 2 ", tela.Executar("wait 1"));
+
+            DoOutro("oi");
+            tela.Executar("wait 1");
+            tela.Executar("type Mensagem... oi");
+            tela.Executar("tap Enviar");
+            var meu = Receber(outro, f => f.Type == 0 && f.OwnerEmail == email);
+            var segundo = DoOutro("oi");
+            Curtir(meu.Id);
+            Assert.Equal(3, Regex.Matches(tela.Executar("wait 1"), "Label: oi ").Count);
+            Assert.Equal(new[] { "gil@mail.example", email, "gil@mail.example" }, Ambiente.NoBanco(d => d.GetChat("Geral")).Where(m => m.Message == "oi").Select(m => m.OwnerEmail));
+            Assert.Matches(@"Label: oi \[tap\]\s+Image: heartUnselected.png \[tap\]\s+Label: 1 ", tela.Executar("show"));
+
+            tela.Executar("tap Educação Física");
+            tela.Executar("tap Geral");
+            Curtir(curtida.Id);
+            var voltou = tela.Executar("wait 1");
+            Assert.Equal(3, Regex.Matches(voltou, "Label: oi ").Count);
+            Assert.Matches(@"Label: Curta esta \[tap\]\s+Image: heartUnselected.png \[tap\]\s+Label: 3 ", voltou);
+
+            tela.Executar("tap Curta esta");
+            tela.Executar("tap Denunciar");
+            tela.Executar("tap ENVIAR");
+            tela.Executar("menu");
+            tela.Executar("tap Chat");
+            tela.Executar("wait 1");
+            tela.Executar("tap Educação Física");
+            Assert.DoesNotContain("popup LoadPage", tela.Executar("wait 1"));
         }
 
         [Fact]
