@@ -264,13 +264,22 @@ namespace BrimeVel.Tests
         static void Enviar(ClientWebSocket ws, ChatProtocol frame) =>
             ws.SendAsync(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(frame)), WebSocketMessageType.Text, true, CancellationToken.None).Wait();
 
-        [Fact]
-        public void Chat_entre_dois_usuarios()
+        /// <summary>
+        /// A raw chat connection as another phone, with Geral as its current room.
+        /// </summary>
+        static ClientWebSocket OutroTelefoneNoGeral()
         {
             var outro = new ClientWebSocket();
             outro.ConnectAsync(new Uri(Ambiente.Servidor.Replace("http", "ws")), CancellationToken.None).Wait();
             Enviar(outro, new ChatProtocol(2, "Geral", 0));
             Receber(outro, f => f.Type == 2);
+            return outro;
+        }
+
+        [Fact]
+        public void Chat_entre_dois_usuarios()
+        {
+            var outro = OutroTelefoneNoGeral();
 
             var email = Email("chat");
             var tela = NaSecao("Chat", email);
@@ -311,10 +320,7 @@ namespace BrimeVel.Tests
         [Fact]
         public void Chat_curtidas_mensagens_proprias_e_troca_de_sala()
         {
-            var outro = new ClientWebSocket();
-            outro.ConnectAsync(new Uri(Ambiente.Servidor.Replace("http", "ws")), CancellationToken.None).Wait();
-            Enviar(outro, new ChatProtocol(2, "Geral", 0));
-            Receber(outro, f => f.Type == 2);
+            var outro = OutroTelefoneNoGeral();
             ChatProtocol DoOutro(string texto)
             {
                 Enviar(outro, new ChatProtocol(new Mensagem(texto, MensagemTipo.message, "Gil", false, "gil@mail.example", -1, 10, "", "", 0, ""), "Geral", 0));
