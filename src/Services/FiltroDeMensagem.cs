@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 
 namespace BrimeVel.Services
 {
@@ -19,7 +20,7 @@ namespace BrimeVel.Services
             || _msg.Contains("cacetinho")
             || _msg.Contains("caralho de asa")
             || _msg.Contains("chupador de rola")
-            || _msg.Contains("cu")
+            || Regex.IsMatch(_msg, @"\bcu\b")
             || _msg.Contains("cuzao")
             || _msg.Contains("degustador de caralhos")
             || _msg.Contains("filha da puta")
@@ -34,7 +35,7 @@ namespace BrimeVel.Services
             || _msg.Contains("otaria")
             || _msg.Contains("otario")
             || _msg.Contains("paquita do capeta")
-            || _msg.Contains("pau")
+            || Regex.IsMatch(_msg, @"\bpau\b")
             || _msg.Contains("piranha")
             || _msg.Contains("piroca")
             || _msg.Contains("puta")
@@ -47,7 +48,7 @@ namespace BrimeVel.Services
             || _msg.Contains("viadinho")
             || _msg.Contains("peitudinha")
             || _msg.Contains("peituda")
-            || _msg.Contains("rola")
+            || Regex.IsMatch(_msg, @"\brola\b")
             || _msg.Contains("bunduda")
             || _msg.Contains("cuzona")
             || _msg.Contains("caralho")

@@ -103,8 +103,7 @@ namespace BrimeVel.View
                 catch (Exception ex)
                 {
                     await DisplayAlert("Erro", "Não foi possível selecionar uma foto :(", "Ok");
-                    // After a failed pick Foto becomes non-null, so the telephone and e-mail
-                    // Completed handlers stop moving focus onward.
+                    // After a failed pick the default photo becomes the user's link.
                     _user.Foto = "defaultuser.png";
                     circleImage.Source = _user.Foto;
                 }
@@ -133,14 +132,14 @@ namespace BrimeVel.View
 
             entryTelefone.Completed += (s, e) =>
             {
-                // Skipped when Foto is set because the password field may be hidden.
-                if (_user.Foto == null)
+                // Skipped for an arriving account, whose password section is hidden.
+                if (stackSenha.IsVisible)
                     entryEmail.Focus();
             };
 
             entryEmail.Completed += (s, e) =>
             {
-                if (_user.Foto == null)
+                if (stackSenha.IsVisible)
                     entrySenha.Focus();
             };
 

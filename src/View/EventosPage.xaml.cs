@@ -93,11 +93,13 @@ namespace BrimeVel.View
             SimpleRequest ReqImg = new SimpleRequest(User.Foto);
             try
             {
-                HttpClient HC = new HttpClient();
-                // Any status other than 200 opens FacebookPopUp; a network error or bad URL is
-                // swallowed and shows nothing.
-                if ((await HC.GetAsync(User.Foto)).StatusCode != HttpStatusCode.OK)
-                    await Navigation.PushPopupAsync(new FacebookPopUp(User));
+                using (HttpClient HC = new HttpClient())
+                {
+                    // Any status other than 200 opens FacebookPopUp; a network error or bad URL is
+                    // swallowed and shows nothing.
+                    if ((await HC.GetAsync(User.Foto)).StatusCode != HttpStatusCode.OK)
+                        await Navigation.PushPopupAsync(new FacebookPopUp(User));
+                }
             }
             catch (Exception) { }
         }

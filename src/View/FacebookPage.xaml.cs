@@ -114,7 +114,7 @@ namespace BrimeVel.View
             try
             {
                 var ObjFB = await HttpsRequests<SimpleRequest, FacebookResponse>.GetAsync(new SimpleRequest(App.Graph + "v2.7/me/?fields=name,picture,email&access_token=" + acessToken), null, true);
-                if (ObjFB.id != "" || ObjFB.id != null)
+                if (ObjFB.id != "" && ObjFB.id != null)
                 {
                     User.Email = ObjFB.email;
                     User.Nome = ObjFB.name;

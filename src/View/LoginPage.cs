@@ -107,6 +107,7 @@ namespace BrimeVel.View
 				if (User.AppBloqueado)
 				{
 					Versao.MensagemAtualizacao(this);
+					frameFacebook.IsEnabled = true;
 					return;
 				}
 				Navigation.PushAsync(new FacebookPage(User));

@@ -23,6 +23,8 @@ namespace BrimeVel.View
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            // OnAppearing runs on every return to this page, so the handler is taken off first.
+            ((MenuPage)Master).getList().ItemSelected -= ListView_ItemSelected;
             ((MenuPage)Master).getList().ItemSelected += ListView_ItemSelected;
         }
 

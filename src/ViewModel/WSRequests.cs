@@ -76,7 +76,8 @@ namespace BrimeVel.ViewModel
                     // Se der algum erro...
                     if (!_resultado)
                     {
-                        Chat.Page.Title = "Reconectando...";
+                        // This runs on the loop's thread, so the page is changed on the main thread.
+                        Device.BeginInvokeOnMainThread(() => Chat.Page.Title = "Reconectando...");
                         // reconecta o websocket.
                         await WSReconectConnection();
                         RequestsLocked = false;
@@ -130,7 +131,9 @@ namespace BrimeVel.ViewModel
         /// <param name="_request"></param>
         public void AddRequest(ChatProtocol _request)
         {
-            Requests.Add(_request);
+            // The UI thread, the users-online task and the receive loop all use the list.
+            lock (Requests)
+                Requests.Add(_request);
         }
 
         /// <summary>
@@ -139,11 +142,14 @@ namespace BrimeVel.ViewModel
         /// <returns></returns>
         public ChatProtocol GetNextRequest()
         {
-            if (Requests.Count > 0)
+            lock (Requests)
             {
-                return Requests[0];
+                if (Requests.Count > 0)
+                {
+                    return Requests[0];
+                }
+                return null;
             }
-            return null;
         }
 
         /// <summary>
@@ -151,9 +157,12 @@ namespace BrimeVel.ViewModel
         /// </summary>
         void FinishRequest()
         {
-            if (Requests.Count > 0)
+            lock (Requests)
             {
-                Requests.RemoveAt(0);
+                if (Requests.Count > 0)
+                {
+                    Requests.RemoveAt(0);
+                }
             }
         }
 
@@ -163,14 +172,15 @@ namespace BrimeVel.ViewModel
         /// <returns></returns>
         public async Task<ClientWebSocket> WSOpenConnection()
         {
+            ClientWebSocket _connection = new ClientWebSocket();
             try
             {
-                ClientWebSocket _connection = new ClientWebSocket();
                 await _connection.ConnectAsync(new Uri(App.Chat), CancellationToken.None);
                 return _connection;
             }
             catch (Exception)
             {
+                _connection.Dispose();
                 return null;
             }
         }
@@ -283,6 +293,9 @@ namespace BrimeVel.ViewModel
             {
                 Conexao?.Dispose();
             }
+            // The request left unanswered is sent again: that send fails on the closed connection
+            // and reconnects.
+            RequestsLocked = false;
         }
     }
 }

@@ -25,6 +25,7 @@ namespace BrimeVel.Tests
             .First(d => File.Exists(Path.Combine(d, "BrimeVel.sln")));
         static readonly HttpClient Cliente = new HttpClient();
         public static readonly System.Collections.Concurrent.ConcurrentQueue<string> SaidaDoServidor = new();
+        static Process ProcessoDoServidor;
 
         static Ambiente()
         {
@@ -32,8 +33,8 @@ namespace BrimeVel.Tests
             Environment.SetEnvironmentVariable("BRIMEVEL_CHAT", Servidor.Replace("http", "ws"));
             Environment.SetEnvironmentVariable("BRIMEVEL_FACEBOOK", Servidor + "facebook/");
             Environment.SetEnvironmentVariable("BRIMEVEL_GRAPH", Servidor + "graph/");
-            var servidor = IniciarServidor(Servidor, null);
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => servidor.Kill(true);
+            ProcessoDoServidor = IniciarServidor(Servidor, null);
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => ProcessoDoServidor.Kill(true);
             Plataforma.Iniciar();
         }
 
@@ -64,6 +65,19 @@ namespace BrimeVel.Tests
                 catch (Exception) { Thread.Sleep(200); }
             }
             throw new Exception("server did not start");
+        }
+
+        /// <summary>
+        /// Freezes the shared server while the steps run, then kills it, so its connections drop
+        /// with what was sent unanswered, and starts a new, empty one on the same port.
+        /// </summary>
+        public static void DerrubarServidor(Action enquantoParado)
+        {
+            Process.Start("kill", "-STOP " + ProcessoDoServidor.Id).WaitForExit();
+            enquantoParado();
+            ProcessoDoServidor.Kill(true);
+            ProcessoDoServidor.WaitForExit();
+            ProcessoDoServidor = IniciarServidor(Servidor, null);
         }
 
         public static string Post(string acao, object corpo) =>

@@ -265,21 +265,21 @@ namespace BrimeVel.Tests
             ws.SendAsync(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(frame)), WebSocketMessageType.Text, true, CancellationToken.None).Wait();
 
         /// <summary>
-        /// A raw chat connection as another phone, with Geral as its current room.
+        /// A raw chat connection as another phone, with Geral as its current room, and the room's history.
         /// </summary>
-        static ClientWebSocket OutroTelefoneNoGeral()
+        static ClientWebSocket OutroTelefoneNoGeral(out ChatProtocol historico)
         {
             var outro = new ClientWebSocket();
             outro.ConnectAsync(new Uri(Ambiente.Servidor.Replace("http", "ws")), CancellationToken.None).Wait();
             Enviar(outro, new ChatProtocol(2, "Geral", 0));
-            Receber(outro, f => f.Type == 2);
+            historico = Receber(outro, f => f.Type == 2);
             return outro;
         }
 
         [Fact]
         public void Chat_entre_dois_usuarios()
         {
-            var outro = OutroTelefoneNoGeral();
+            var outro = OutroTelefoneNoGeral(out _);
 
             var email = Email("chat");
             var tela = NaSecao("Chat", email);
@@ -302,6 +302,15 @@ namespace BrimeVel.Tests
             tela.Executar("type entryMensagem valeu");
             tela.Executar("tap Responder");
             Assert.Equal(email, Receber(outro, f => f.Type == 0 && f.Message == "valeu").OwnerEmail);
+            Ambiente.DerrubarServidor(() =>
+            {
+                tela.Executar("type Mensagem... antes da queda");
+                tela.Executar("tap Enviar");
+                tela.Executar("wait 1");
+            });
+            tela.Executar("wait 2");
+            OutroTelefoneNoGeral(out var depoisDaQueda);
+            Assert.Contains(depoisDaQueda.Messages, m => m.Message == "antes da queda");
 
             var recarregado = Ambiente.NovaTela();
             recarregado.Executar("tap imageInter");
@@ -320,7 +329,7 @@ namespace BrimeVel.Tests
         [Fact]
         public void Chat_curtidas_mensagens_proprias_e_troca_de_sala()
         {
-            var outro = OutroTelefoneNoGeral();
+            var outro = OutroTelefoneNoGeral(out _);
             ChatProtocol DoOutro(string texto)
             {
                 Enviar(outro, new ChatProtocol(new Mensagem(texto, MensagemTipo.message, "Gil", false, "gil@mail.example", -1, 10, "", "", 0, ""), "Geral", 0));
@@ -455,6 +464,7 @@ namespace BrimeVel.Tests
             tela.Executar("pick pickerDesafiante Letras");
             tela.Executar("type entryPontoDesafiado 0");
             tela.Executar("type entryPontoDesafiante 0");
+            Assert.Contains("ALERTA: Erro: Preencha o placar e o horário com números.", tela.Executar("tap Criar"));
             tela.Executar("type entryHora 20");
             tela.Executar("type entryMinuto 30");
             tela.Executar("type entryLocal Quadra azul");

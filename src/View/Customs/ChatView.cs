@@ -181,14 +181,16 @@ namespace BrimeVel.View.Customs
         }
         private void SelecionarChat(string _chat)
         {
-            // Only tabs 0 and 1 are restyled, so this assumes at least two chats even though
-            // Validacao accepts a single one; with one chat, index 1 is out of range.
+            // Only tabs 0 and 1 are restyled; Validacao accepts a single chat, which has no tab 1.
             if (ChatNomes.IndexOf(_chat) == 0)
             {
                 TitulosNomes[0].TextColor = Color.Black;
                 TitulosCores[0].BackgroundColor = Color.White;
-                TitulosNomes[1].TextColor = User.Inter.CorTexto;
-                TitulosCores[1].BackgroundColor = User.Inter.CorFundo;
+                if (TitulosNomes.Count > 1)
+                {
+                    TitulosNomes[1].TextColor = User.Inter.CorTexto;
+                    TitulosCores[1].BackgroundColor = User.Inter.CorFundo;
+                }
             }
             else
             {
@@ -357,12 +359,13 @@ namespace BrimeVel.View.Customs
                         FramesMensagensNaoEnviadas.Add(Frame);
                         MensagensNaoEnviadas.Add(_mensagem.Texto);
                     }
-                    else if (FramesMensagensNaoEnviadas.Count > 0)
+                    else if (_minhaMensagem && FramesMensagensNaoEnviadas.Count > 0)
                     {
                         Frame.BackgroundColor = Color.FromHex("#E57373");
-                        // Matching is by exact text and IndexOf returns the first entry, so two
-                        // pending messages with the same text are confirmed in send order; a
-                        // confirmed entry leaves the lists and its drawn message takes the server id.
+                        // Only the user's own messages confirm a pending one. Matching is by exact
+                        // text and IndexOf returns the first entry, so two pending messages with the
+                        // same text are confirmed in send order; a confirmed entry leaves the lists
+                        // and its drawn message takes the server id.
                         int Index = MensagensNaoEnviadas.IndexOf(_mensagem.Texto);
                         if (Index != -1)
                         {

@@ -90,12 +90,20 @@ namespace BrimeVel.View.PopUps
                 Jogo.id_desafiado = Atletica.GetAtletica((string) pickerDesafiado.SelectedItem, true, "0").Id;
             if (pickerDesafiante.SelectedIndex != -1)
                 Jogo.id_desafiante = Atletica.GetAtletica((string)pickerDesafiante.SelectedItem, true, "0").Id;
-            Jogo.pontos_desafiado = int.Parse(entryPontoDesafiado.Text);
-            Jogo.pontos_desafiante = int.Parse(entryPontoDesafiante.Text);
-            Jogo.data_jogo = pickerData.Date;
-            // Only the date part of the picker is kept; hour and minute come from the free-text
-            // entries, so a blank or non-numeric entry throws before anything is saved.
-            Jogo.data_jogo = new DateTime(pickerData.Date.Year, pickerData.Date.Month, pickerData.Date.Day, int.Parse(entryHora.Text), int.Parse(entryMinuto.Text), 0);
+            try
+            {
+                Jogo.pontos_desafiado = int.Parse(entryPontoDesafiado.Text);
+                Jogo.pontos_desafiante = int.Parse(entryPontoDesafiante.Text);
+                Jogo.data_jogo = pickerData.Date;
+                // Only the date part of the picker is kept; hour and minute come from the free-text
+                // entries, so a blank or non-numeric entry stops here before anything is saved.
+                Jogo.data_jogo = new DateTime(pickerData.Date.Year, pickerData.Date.Month, pickerData.Date.Day, int.Parse(entryHora.Text), int.Parse(entryMinuto.Text), 0);
+            }
+            catch (Exception)
+            {
+                await DisplayAlert("Erro", "Preencha o placar e o horário com números.", "Ok");
+                return;
+            }
             Jogo.local = entryLocal.Text;
 
             if(Jogo.id_jogo != 0)
