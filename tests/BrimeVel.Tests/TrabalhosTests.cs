@@ -197,6 +197,15 @@ namespace BrimeVel.Tests
             Assert.Single(Regex.Matches(tela.Executar("back"), "Image: ADM.png "));
             Assert.Contains("== Eventos ==", tela.Executar("back"));
             Assert.Contains("== Início ==", tela.Executar("tap imageInter"));
+            foreach (var (secao, lista) in new[] { ("Início", "Label: Tabela publicada"), ("Classificação", "List :"), ("Torcidômetro", "List :") })
+            {
+                tela.Executar("menu");
+                tela.Executar("tap " + secao);
+                tela.Executar("menu");
+                tela.Executar("tap VOLTAR AOS EVENTOS");
+                tela.Executar("back");
+                Assert.Single(Regex.Matches(tela.Executar("back"), lista));
+            }
         }
 
         static Host.Tela NaSecao(string secao, string email = null, int idAtletica = 16)
