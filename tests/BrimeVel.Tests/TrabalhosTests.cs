@@ -197,6 +197,8 @@ namespace BrimeVel.Tests
             Assert.Single(Regex.Matches(tela.Executar("back"), "Image: ADM.png "));
             Assert.Contains("== Eventos ==", tela.Executar("back"));
             Assert.Contains("== Início ==", tela.Executar("tap imageInter"));
+            Assert.Contains("== Eventos ==", tela.Executar("back"));
+            tela.Executar("tap imageInter");
             foreach (var (secao, lista) in new[] { ("Início", "Label: Tabela publicada"), ("Classificação", "List :"), ("Torcidômetro", "List :") })
             {
                 tela.Executar("menu");
