@@ -374,6 +374,10 @@ namespace BrimeVel.Tests
             Assert.Equal(3, Regex.Matches(tela.Executar("wait 1"), "Label: oi ").Count);
             Assert.Equal(new[] { "gil@mail.example", email, "gil@mail.example" }, Ambiente.NoBanco(d => d.GetChat("Geral")).Where(m => m.Message == "oi").Select(m => m.OwnerEmail));
             Assert.Matches(@"Label: oi \[tap\]\s+Image: heartUnselected.png \[tap\]\s+Label: 1 ", tela.Executar("show"));
+            tela.Executar("type Mensagem... tudo bem?");
+            tela.Executar("tap Enviar");
+            Curtir(Receber(outro, f => f.Type == 0 && f.Message == "tudo bem?").Id);
+            Assert.Matches(@"Label: tudo bem\? \[tap\]\s+Image: heartUnselected.png \[tap\]\s+Label: 1 ", tela.Executar("wait 1"));
 
             tela.Executar("tap Educação Física");
             tela.Executar("tap Geral");
