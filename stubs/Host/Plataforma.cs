@@ -101,11 +101,13 @@ namespace BrimeVel.Host
         }
 
         /// <summary>
-        /// Idle: nothing queued, no short timer or HTTP request pending, and a quiet moment since the
+        /// Idle: nothing queued, here or on the thread pool (where an HTTP request may still be on
+        /// its way to start), no short timer or HTTP request pending, and a quiet moment since the
         /// last work.
         /// </summary>
         public bool Ocioso => Volatile.Read(ref Pendentes) == 0 && Volatile.Read(ref TimersPendentes) == 0
-            && Volatile.Read(ref RequisicoesPendentes) == 0 && (DateTime.UtcNow - UltimaAtividade).TotalMilliseconds > 300;
+            && Volatile.Read(ref RequisicoesPendentes) == 0 && ThreadPool.PendingWorkItemCount == 0
+            && (DateTime.UtcNow - UltimaAtividade).TotalMilliseconds > 300;
     }
 
     /// <summary>
