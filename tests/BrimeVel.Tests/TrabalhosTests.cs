@@ -369,7 +369,7 @@ namespace BrimeVel.Tests
             tela.Executar("type Mensagem... oi");
             tela.Executar("tap Enviar");
             var meu = Receber(outro, f => f.Type == 0 && f.OwnerEmail == email);
-            var segundo = DoOutro("oi");
+            DoOutro("oi");
             Curtir(meu.Id);
             Assert.Equal(3, Regex.Matches(tela.Executar("wait 1"), "Label: oi ").Count);
             Assert.Equal(new[] { "gil@mail.example", email, "gil@mail.example" }, Ambiente.NoBanco(d => d.GetChat("Geral")).Where(m => m.Message == "oi").Select(m => m.OwnerEmail));
