@@ -31,14 +31,14 @@ namespace BrimeVel.Model
         public void UpdateChat()
         {
             var _config = GetConfig();
-            // When the stored chat version is not 4, all cached messages and per-chat last ids are
-            // wiped and the version set, so this runs once per version bump; it needs an existing
-            // config row.
-            if (_config.VersaoChat != 4)
+            // When the stored chat version is not the current one, all cached messages and per-chat
+            // last ids are wiped and the version set, so this runs once per version bump; it needs
+            // an existing config row.
+            if (_config.VersaoChat != ConfigDatabase.VersaoChatAtual)
             {
                 Conexao.DeleteAll<MessageChatDatabase>();
                 Conexao.DeleteAll<ConfigChatDatabase>();
-                _config.VersaoChat = 4;
+                _config.VersaoChat = ConfigDatabase.VersaoChatAtual;
                 Conexao.Update(_config);
             }
         }
@@ -208,9 +208,9 @@ namespace BrimeVel.Model
             try
             {
                 var _config = GetConfig();
-                // The accepted terms version is fixed at 3 here and checked against 3 in
-                // VersaoDiferenteTermoUso; both must change together.
-                _config.VersaoTermoDeUso = 3;
+                // The accepted terms version is the current one, the same that
+                // VersaoDiferenteTermoUso checks against.
+                _config.VersaoTermoDeUso = ConfigDatabase.VersaoAtual;
                 _config.TermoAceito = true;
 
                 Conexao.Update(_config);
@@ -233,7 +233,7 @@ namespace BrimeVel.Model
         {
             try
             {
-                return GetConfig().VersaoTermoDeUso != 3;
+                return GetConfig().VersaoTermoDeUso != ConfigDatabase.VersaoAtual;
             }
             catch (Exception)
             {
