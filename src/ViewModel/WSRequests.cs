@@ -104,7 +104,7 @@ namespace BrimeVel.ViewModel
         {
             while (true)
             {
-                AddRequest(new ChatProtocol(3, "Geral", 0));
+                AddRequest(new ChatProtocol((int)MensagemTipo.requestNumberUsers, "Geral", 0));
                 await Task.Delay(10000);
             }
         }
@@ -240,13 +240,13 @@ namespace BrimeVel.ViewModel
                     WebSocketReceiveResult _received = await Conexao.ReceiveAsync(_readbuffer, CancellationToken.None);
                     ChatProtocol _data = JsonConvert.DeserializeObject<ChatProtocol>(Encoding.Default.GetString(_readbuffer.Array, _readbuffer.Offset, _received.Count));
 
-                    switch (_data.Type)
+                    switch ((MensagemTipo)_data.Type)
                     {
-                        case 0:
-                        case 1:
+                        case MensagemTipo.message:
+                        case MensagemTipo.enterChat:
                             Chat.ReceberMensagem(new Mensagem(_data.Message, (MensagemTipo)_data.Type, _data.OwnerName, false, _data.OwnerEmail, _data.Id, _data.IdAtletica, "", _data.Date, _data.Likes, _data.OwnerPhoto), Chat.PegarIdPorNomeChat(_data.ChatName));
                             break;
-                        case 2:
+                        case MensagemTipo.requestChat:
                             List<Mensagem> MessageList = new List<Mensagem>();
                             if (_data.Messages.Count > 0)
                             {
@@ -268,13 +268,13 @@ namespace BrimeVel.ViewModel
                                 Chat.CarregarChatDoBanco(_data.ChatName);
                             }
                             break;
-                        case 3:
+                        case MensagemTipo.requestNumberUsers:
                             Chat.Page.Title = _data.UsersGeral + " usuários online";
                             break;
-                        case 4:
+                        case MensagemTipo.like:
                             Chat.ReceberLike(_data.Id, 1, true);
                             break;
-                        case 5:
+                        case MensagemTipo.requestNumberLikes:
                             if (_data.Messages.Count > 0)
                             {
                                 foreach (var item in _data.Messages)

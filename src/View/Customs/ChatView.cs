@@ -213,9 +213,9 @@ namespace BrimeVel.View.Customs
                 // The request carries the last stored message id so the server sends only newer
                 // messages.
                 int Id = BaseDados.GetLastIdChat(_chat);
-                // Protocol code 2 requests chat history; ReceberChat saves each page and calls
+                // requestChat asks for the chat history; ReceberChat saves each page and calls
                 // PedirChat again to ask for the next one.
-                User.WebSocket.AddRequest(new ChatProtocol(2, _chat, Id));
+                User.WebSocket.AddRequest(new ChatProtocol((int)MensagemTipo.requestChat, _chat, Id));
             }
         }
 
@@ -226,8 +226,7 @@ namespace BrimeVel.View.Customs
         /// <param name="_id">Id da mensagem</param>
         public void PedirLikes(string _chat, int _id)
         {
-            // Protocol code 5 requests the likes of a single message.
-            User.WebSocket.AddRequest(new ChatProtocol(5, _chat, _id));
+            User.WebSocket.AddRequest(new ChatProtocol((int)MensagemTipo.requestNumberLikes, _chat, _id));
         }
 
         /// <summary>

@@ -106,7 +106,7 @@ namespace BrimeVel.View.PopUps
             {
                 Mensagem.isLiked = true;
                 
-                User.WebSocket.AddRequest(new BrimeVel.Model.ChatProtocol(4, "", Mensagem.Id));
+                User.WebSocket.AddRequest(new ChatProtocol((int)MensagemTipo.like, "", Mensagem.Id));
                 using (var database = new AcessoDados())
                 {
                     database.SetLike(Mensagem.Id);
