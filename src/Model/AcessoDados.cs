@@ -74,11 +74,11 @@ namespace BrimeVel.Model
         {
             try
             {
-                var _messages = Conexao.Table<ConfigChatDatabase>().Where(config => config.Chat == _chat);
-                if (_messages.ToList().FirstOrDefault() == null)
+                var _configs = Conexao.Table<ConfigChatDatabase>().Where(config => config.Chat == _chat);
+                if (_configs.ToList().FirstOrDefault() == null)
                     return 0;
                 else
-                    return _messages.ToList().FirstOrDefault().UltimoId;
+                    return _configs.ToList().FirstOrDefault().UltimoId;
             }
             catch (Exception)
             {
@@ -99,8 +99,8 @@ namespace BrimeVel.Model
         {
             // Indexing [0] throws ArgumentOutOfRangeException if no message has this id;
             // SetLike shares this behaviour, while InsertLike skips a message no longer stored.
-            var mensageD = Conexao.Table<MessageChatDatabase>().Where(chat => chat.Id == _id_message).ToList()[0];
-            Conexao.Delete(mensageD);
+            var _message = Conexao.Table<MessageChatDatabase>().Where(chat => chat.Id == _id_message).ToList()[0];
+            Conexao.Delete(_message);
         }
 
         public void InsertIdMsg(int _id_message, string _msg)
@@ -246,10 +246,10 @@ namespace BrimeVel.Model
         {
             try
             {
-                var _comfig = GetConfig();
+                var _config = GetConfig();
 
-                if (_comfig != null)
-                    return _comfig.TermoAceito;
+                if (_config != null)
+                    return _config.TermoAceito;
                 else
                     return true;
             }

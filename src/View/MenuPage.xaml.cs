@@ -159,8 +159,8 @@ namespace BrimeVel.View
 
         private void EventoMudarAtletica(Xamarin.Forms.View _obj)
         {
-            TapGestureRecognizer PerfilPageMudar = new TapGestureRecognizer();
-            PerfilPageMudar.Tapped += (s, e) =>
+            TapGestureRecognizer AtleticaPageMudar = new TapGestureRecognizer();
+            AtleticaPageMudar.Tapped += (s, e) =>
             {
 
                 // Opens the association picker in the detail area with the user's current colours,
@@ -172,7 +172,7 @@ namespace BrimeVel.View
                 Root.IsPresented = false;
             };
             _obj.GestureRecognizers.Clear();
-            _obj.GestureRecognizers.Add(PerfilPageMudar);
+            _obj.GestureRecognizers.Add(AtleticaPageMudar);
         }
 
 

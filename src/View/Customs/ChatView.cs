@@ -466,7 +466,7 @@ namespace BrimeVel.View.Customs
                         BackgroundColor = Color.FromHex("#e1f3fb"),
                     };
 
-                    var LabelMensagemTextoX = new Label
+                    var LabelMensagemEnter = new Label
                     {
                         Text = _mensagem.Texto,
                         HorizontalOptions = LayoutOptions.Center,
@@ -476,7 +476,7 @@ namespace BrimeVel.View.Customs
                         FontSize = 10,
                     };
 
-                    FrameEnter.Content = LabelMensagemTextoX;
+                    FrameEnter.Content = LabelMensagemEnter;
                     Chat.Children.Add(FrameEnter);
                     if (Device.RuntimePlatform == Device.iOS)
                     {

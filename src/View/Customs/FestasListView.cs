@@ -17,7 +17,7 @@ namespace BrimeVel.View.Customs
         /// </summary>
         public static StackLayout GetList(List<Festa> _festas, User _user)
         {
-            var viewApr = new StackLayout();
+            var viewFestas = new StackLayout();
             foreach (Festa _festa in _festas)
             {
                 var _frame = new Frame
@@ -124,9 +124,9 @@ namespace BrimeVel.View.Customs
                 _layout.Children.Add(_gridInfo);
 
                 _frame.Content = _layout;
-                viewApr.Children.Add(_frame);
+                viewFestas.Children.Add(_frame);
             }
-            return viewApr;
+            return viewFestas;
         }
     }
 }

@@ -82,12 +82,12 @@ namespace BrimeVel.View.Customs
                     // the next label goes in column 4.
                     Grid.SetColumnSpan(lblNome, 2);
 
-                    Label lblNomeUsuario = new Label { FontAttributes = FontAttributes.Bold, FontSize = 10, VerticalOptions = LayoutOptions.Center };
-                    lblNomeUsuario.SetBinding(Label.TextProperty, "TorcidaPercentual");
-                    lblNomeUsuario.SetBinding(Label.TextColorProperty, "CorTexto");
-                    grid.Children.Add(lblNomeUsuario, 4, 0);
+                    Label lblPercentual = new Label { FontAttributes = FontAttributes.Bold, FontSize = 10, VerticalOptions = LayoutOptions.Center };
+                    lblPercentual.SetBinding(Label.TextProperty, "TorcidaPercentual");
+                    lblPercentual.SetBinding(Label.TextColorProperty, "CorTexto");
+                    grid.Children.Add(lblPercentual, 4, 0);
 
-                    FrameCircular _frameImgUser = new FrameCircular()
+                    FrameCircular _frameImgMedalha = new FrameCircular()
                     {
                         WidthRequest = 30,
                         HeightRequest = 30,
@@ -100,13 +100,13 @@ namespace BrimeVel.View.Customs
                         VerticalOptions = LayoutOptions.Center,
                     };
 
-                    Image imgUser = new Image();
-                    imgUser.WidthRequest = 30;
-                    imgUser.HeightRequest = 30;
-                    imgUser.SetBinding(Image.SourceProperty, "Medalha");
+                    Image imgMedalha = new Image();
+                    imgMedalha.WidthRequest = 30;
+                    imgMedalha.HeightRequest = 30;
+                    imgMedalha.SetBinding(Image.SourceProperty, "Medalha");
 
-                    _frameImgUser.Content = imgUser;
-                    grid.Children.Add(_frameImgUser, 5, 0);
+                    _frameImgMedalha.Content = imgMedalha;
+                    grid.Children.Add(_frameImgMedalha, 5, 0);
                     frame.Content = grid;
 
                     return frame;

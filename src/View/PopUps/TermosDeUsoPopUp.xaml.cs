@@ -66,9 +66,9 @@ namespace BrimeVel.View.PopUps
         /// </summary>
         void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-            using (AcessoDados cln = new AcessoDados())
+            using (AcessoDados conexao = new AcessoDados())
             {
-                cln.UpdateVersaoTermoUso();
+                conexao.UpdateVersaoTermoUso();
             }
             Close();
         }
