@@ -83,8 +83,7 @@ namespace BrimeVel.View
                             await DisplayAlert("Erro", "Câmera não disponível", "Ok");
                             return;
                         }
-                        MediaFile file;
-                        file = await CrossMedia.Current.PickPhotoAsync();
+                        MediaFile file = await CrossMedia.Current.PickPhotoAsync();
 
                         if (file == null)
                             return;
@@ -100,7 +99,7 @@ namespace BrimeVel.View
                     }
 
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     await DisplayAlert("Erro", "Não foi possível selecionar uma foto :(", "Ok");
                     // After a failed pick the default photo becomes the user's link.

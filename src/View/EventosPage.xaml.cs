@@ -90,7 +90,6 @@ namespace BrimeVel.View
 
         private async void VerificarFoto()
         {
-            SimpleRequest ReqImg = new SimpleRequest(User.Foto);
             try
             {
                 using (HttpClient HC = new HttpClient())

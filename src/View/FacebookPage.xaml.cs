@@ -1,5 +1,4 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Threading.Tasks;
 using BrimeVel.Model;
 using BrimeVel.ViewModel;
@@ -164,7 +163,7 @@ namespace BrimeVel.View
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 await DisplayAlert("Erro", "Não foi possível logar com o facebook, tente novamente mais tarde", "Ok");
                 await Navigation.PopAsync();

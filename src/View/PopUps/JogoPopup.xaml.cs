@@ -34,8 +34,8 @@ namespace BrimeVel.View.PopUps
 
             pickerDesafiado.ItemsSource = atleticasNames;
 
-            // The list is fetched a second time so each picker gets its own name list. Indexes at
-            // 62 and 64 must be looked up in the list bound to that same picker.
+            // The list is fetched a second time so each picker gets its own name list. Each selected
+            // index below must be looked up in the list bound to that same picker.
             List<Atletica> atleticasDesafiante = Atletica.GetAllItens(false);
             List<string> atleticasDesafianteNames = new List<string>();
             foreach(Atletica at in atleticasDesafiante)
